@@ -52,6 +52,11 @@ public partial class GuardController : MonoBehaviour
         playerPosition.y = transform.position.y;
 
         _agent.SetDestination(playerPosition);
+
+        if (isAgentAtDestination())
+        {
+            _guardState = GuardState.Attacking;
+        }
     }
 
     private void Patrolling()
