@@ -108,7 +108,11 @@ public partial class GuardController : MonoBehaviour
         {
             _currentPoint = 0;
         }
-        _agent.SetDestination(pathPoints[_currentPoint]);
+        // A ragdolled guard's agent is off and takes no destination.
+        if (_agent.enabled)
+        {
+            _agent.SetDestination(pathPoints[_currentPoint]);
+        }
 
     }
 }

@@ -41,9 +41,8 @@ public class GuardVisionController : MonoBehaviour
         {
             timeSincePlayerSeen += Time.deltaTime;
 
-            // Once past timeToForget, Patroll is called every frame until the player is seen
-            // again.
-            if (timeSincePlayerSeen > timeToForget)
+            // Patroll is called once, in the frame the timer passes timeToForget.
+            if (timeSincePlayerSeen > timeToForget && timeSincePlayerSeen - Time.deltaTime <= timeToForget)
             {
                 isPlayerInSight = false;
                 _guardController.Patroll();

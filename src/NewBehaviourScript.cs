@@ -60,10 +60,7 @@ public class NewBehaviourScript : MonoBehaviour
 
                 if (hit.collider.CompareTag("floor"))
                 {
-                    // Key 3 also decrements slideTrapCount but does not check it, so the count can
-                    // fall below zero.
                     Instantiate(CartonTrapPrefab, spawnPos, Quaternion.identity);
-                    slideTrapCount--;
                 }
 
 

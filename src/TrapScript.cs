@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.AI;
 
 public class TrapScript : MonoBehaviour
 {
@@ -7,6 +8,9 @@ public class TrapScript : MonoBehaviour
         if (other.CompareTag("Enemy"))
         {
             GuardRagdollController guard = other.GetComponentInParent<GuardRagdollController>();
+            // The guard's walking velocity, read before SetRagdoll switches its agent off; the
+            // bones were kinematic until now and have no velocity of their own.
+            Vector3 trapForce = other.GetComponentInParent<NavMeshAgent>().velocity;
             if (guard != null)
             {
                 guard.SetRagdoll();
@@ -18,19 +22,14 @@ public class TrapScript : MonoBehaviour
             var spineRigidBody = parent.Find("mixamorig:Spine").GetComponentInChildren<Rigidbody>();
             if (spineRigidBody != null && guardRigidbody != null && rigidBodies != null)
             {
-                // The impulse follows the spine's current velocity; at rest normalized is the zero
-                // vector and no push results.
-                Vector3 trapForce = spineRigidBody.velocity;
                 spineRigidBody.AddForce(trapForce.normalized * 500, ForceMode.Impulse);
                 Vector3 remainingForce = trapForce.normalized * 250;
                 foreach (var rb in rigidBodies)
                 {
-                    // Every rigidbody under the collider, including the collider's own body when
-                    // it has one, gets 250 along that direction; guardRigidbody then gets it a
-                    // second time.
+                    // Every rigidbody under the collider, the collider's own body included, gets
+                    // 250 along that direction.
                     rb.AddForce(remainingForce, ForceMode.Impulse);
                 }
-                guardRigidbody.AddForce(remainingForce, ForceMode.Impulse);
                 // The trap is destroyed only if all three rigidbody lookups succeeded; otherwise
                 // it stays and can fire again.
                 Destroy(gameObject);

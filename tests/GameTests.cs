@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
@@ -78,9 +79,15 @@ public class GameTests
         var parts = new Behaviour[] { _level.Guard.GetComponent<Animator>(), _level.Guard.GetComponent<NavMeshAgent>(), _level.Guard.GetComponent<GuardController>() };
         var bodies = Guard.GetComponentsInChildren<Rigidbody>();
         bool[] Switches() => parts.Select(part => part.enabled).Concat(bodies.Select(body => body.isKinematic)).ToArray();
+        var errors = new StringWriter();
+        Console.SetError(errors);
+        PlayerBesideGuard();
+        _level.Wait(0.1f);
+        _level.MovePlayer(30, 30);
         ragdoll.isRagdoll = true;
-        _level.Wait(0.02f);
+        _level.Wait(6);
         Assert.All(Switches(), Assert.False);
+        Assert.Empty(errors.ToString());
         ragdoll.isRagdoll = false;
         _level.Wait(0.02f);
         Assert.All(Switches(), Assert.True);
@@ -102,7 +109,7 @@ public class GameTests
         _level.Press(KeyCode.Alpha1, 2, 0);
         _level.Wait(2);
         Assert.False(Spine.isKinematic);
-        Assert.True(Spine.velocity.x > 500);
+        Assert.Equal(500, Spine.velocity.x, 1);
         Assert.Empty(_level.Placed);
     }
 
@@ -133,6 +140,7 @@ public class GameTests
         _level.Press(KeyCode.Alpha3, -2, -3);
         var carton = Assert.Single(_level.Placed);
         Assert.Equal(("CartonTrap(Clone)", new Vector3(-2, 2, -3)), (carton.name, carton.transform.position));
+        Assert.Equal(1, _level.Traps.GetComponent<NewBehaviourScript>().slideTrapCount);
     }
 
     [Fact]

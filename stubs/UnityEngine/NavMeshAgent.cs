@@ -11,7 +11,15 @@ public class NavMeshAgent : Behaviour
     public float remainingDistance => Way.magnitude;
     Vector3 Way => (_destination ?? transform.position) - transform.position;
 
-    public void SetDestination(Vector3 target) => _destination = target;
+    public void SetDestination(Vector3 target)
+    {
+        if (!enabled)
+        {
+            Debug.LogError("SetDestination can only be called on an active agent");
+            return;
+        }
+        _destination = target;
+    }
 
     internal void Walk()
     {

@@ -183,7 +183,6 @@ public class Rigidbody : Component
     public bool isKinematic;
     public float mass = 1;
     public Vector3 velocity;
-    internal Vector3? lastPosition;
 
     public void AddForce(Vector3 force, ForceMode mode) => velocity += force * (1 / mass);
 }
@@ -307,18 +306,8 @@ public static class Engine
             Send(script, "Update");
         }
         Live<AI.NavMeshAgent>().ForEach(agent => agent.Walk());
-        foreach (var body in Live<Rigidbody>())
-        {
-            if (body.isKinematic)
-            {
-                body.velocity = (body.transform.position - (body.lastPosition ?? body.transform.position)) * (1 / Time.deltaTime);
-            }
-            else
-            {
-                body.transform.position += body.velocity * Time.deltaTime;
-            }
-            body.lastPosition = body.transform.position;
-        }
+        // A kinematic body moves with its parent and has no velocity of its own.
+        Live<Rigidbody>().Where(body => !body.isKinematic).ToList().ForEach(body => body.transform.position += body.velocity * Time.deltaTime);
         // Each overlap is held both ways round: each side is told of the other.
         var boxes = Live<Collider>();
         var now = boxes.SelectMany(a => boxes.Where(b => a != b && (a.isTrigger || b.isTrigger) && a.Overlaps(b)).Select(b => (a, b))).ToHashSet();
