@@ -33,7 +33,7 @@ public class Level
         Cage.AddComponent<Renderer>();
         Cage.AddComponent<MagnetMonsterTrap>();
         Traps = new GameObject("Traps");
-        var spawner = Traps.AddComponent<NewBehaviourScript>();
+        var spawner = Traps.AddComponent<TrapSpawner>();
         spawner.SlideTrapPrefab = Place("SlideTrap", null, default, new Vector3(1, 0.2f, 1), true);
         spawner.SlideTrapPrefab.AddComponent<TrapScript>();
         spawner.CartonTrapPrefab = Place("CartonTrap", null, default, new Vector3(1, 1, 1));
@@ -82,6 +82,6 @@ public class Level
     public string Status() =>
         $"t={Time.time:F2} guard={Guard.transform.position} agent speed={Guard.GetComponent<NavMeshAgent>().speed} " +
         $"animator speed={Guard.GetComponent<Animator>().GetFloat("speed"):F2} ragdoll={!Spine.GetComponent<Rigidbody>().isKinematic} " +
-        $"cage={Cage.GetComponent<Renderer>().material.color} slideTrapCount={Traps.GetComponent<NewBehaviourScript>().slideTrapCount} " +
+        $"cage={Cage.GetComponent<Renderer>().material.color} slideTrapCount={Traps.GetComponent<TrapSpawner>().slideTrapCount} " +
         $"traps=[{string.Join(" ", Placed.Select(o => o.name + o.transform.position))}] music={Music.GetComponent<AudioSource>().isPlaying}";
 }

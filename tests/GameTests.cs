@@ -100,7 +100,7 @@ public class GameTests
         _level.Press(KeyCode.Alpha1, -2, -3);
         var trap = Assert.Single(_level.Placed);
         Assert.Equal(("SlideTrap(Clone)", new Vector3(2, 0, -3)), (trap.name, trap.transform.position));
-        Assert.Equal(0, _level.Traps.GetComponent<NewBehaviourScript>().slideTrapCount);
+        Assert.Equal(0, _level.Traps.GetComponent<TrapSpawner>().slideTrapCount);
     }
 
     [Fact]
@@ -140,7 +140,7 @@ public class GameTests
         _level.Press(KeyCode.Alpha3, -2, -3);
         var carton = Assert.Single(_level.Placed);
         Assert.Equal(("CartonTrap(Clone)", new Vector3(-2, 2, -3)), (carton.name, carton.transform.position));
-        Assert.Equal(1, _level.Traps.GetComponent<NewBehaviourScript>().slideTrapCount);
+        Assert.Equal(1, _level.Traps.GetComponent<TrapSpawner>().slideTrapCount);
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class NewBehaviourScript : MonoBehaviour
+public class TrapSpawner : MonoBehaviour
 {
     /// <summary>
     /// Key 1 places a slide trap on a "floor" hit, limited by slideTrapCount.
