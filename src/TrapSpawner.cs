@@ -17,11 +17,9 @@ public class TrapSpawner : MonoBehaviour
             RaycastHit hit;
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
             {
-                Vector3 spawnPos = hit.point;
-
                 if (hit.collider.CompareTag("floor"))
                 {
-                    Instantiate(SlideTrapPrefab, spawnPos, Quaternion.identity);
+                    Instantiate(SlideTrapPrefab, hit.point, Quaternion.identity);
                     slideTrapCount--;
                 }
             }
