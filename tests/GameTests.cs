@@ -79,6 +79,7 @@ public class GameTests
         var parts = new Behaviour[] { _level.Guard.GetComponent<Animator>(), _level.Guard.GetComponent<NavMeshAgent>(), _level.Guard.GetComponent<GuardController>() };
         var bodies = Guard.GetComponentsInChildren<Rigidbody>();
         bool[] Switches() => parts.Select(part => part.enabled).Concat(bodies.Select(body => body.isKinematic)).ToArray();
+        var stderr = Console.Error;
         var errors = new StringWriter();
         Console.SetError(errors);
         PlayerBesideGuard();
@@ -86,6 +87,7 @@ public class GameTests
         _level.MovePlayer(30, 30);
         ragdoll.isRagdoll = true;
         _level.Wait(6);
+        Console.SetError(stderr);
         Assert.All(Switches(), Assert.False);
         Assert.Empty(errors.ToString());
         ragdoll.isRagdoll = false;
